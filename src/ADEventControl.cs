@@ -16,8 +16,8 @@ public class ADEventControl : MonoSingleton<ADEventControl>
         handler = _handler;
         if (DKVideoAds.IsReady())
         {
-            DKVideoAds.Show();
             OffMusicAndVibration();
+            DKVideoAds.Show();
         }
         else//重新加载
         {

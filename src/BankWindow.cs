@@ -66,8 +66,8 @@ public class BankWindow : UIWindowBase
     }
 
     /// <summary>
-    /// Only the balance check runs here: the threshold is the smallest amount of the current tier,
-    /// so selecting a larger toggle does not raise it.
+    /// The threshold is the smallest amount of the current tier, so selecting a larger toggle does
+    /// not raise it; with enough gold the withdrawal form opens for that amount.
     /// </summary>
     private void OnClickWithDrow()
     {
@@ -93,6 +93,7 @@ public class BankWindow : UIWindowBase
             TipsShow(LanguageManager.GetContentByKey("Chinese/HBBZ"));
             return;
         }
+        UIManager.OpenUIWindow<WithDrowWindow>().SetMoneyNumber(_toggleInt);
     }
 
     /// <summary>

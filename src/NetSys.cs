@@ -395,12 +395,12 @@ public class NetSys : MonoSingleton<NetSys>
     }
 
     /// <summary>
-    /// Any reply containing "error" is treated as an {"error": ...} object and reduced to that
-    /// field, e.g. {"error":"lack"} becomes "lack", which matches a WarnTxt key.
+    /// A JSON object reply containing "error" is treated as an {"error": ...} object and reduced to
+    /// that field, e.g. {"error":"lack"} becomes "lack", which matches a WarnTxt key.
     /// </summary>
     public string NetSysInfoChange(string text)
     {
-        if (text.Contains("error"))
+        if (text.Contains("error") && text.TrimStart().StartsWith("{"))
         {
             Error error = JsonMapper.ToObject<Error>(text);
             return error.error;

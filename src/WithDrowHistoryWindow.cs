@@ -29,6 +29,7 @@ public class WithDrowHistoryWindow : UIWindowBase
 
     public override void OnOpen()
     {
+        MonoSingleton<NetSys>.Instance.DmdCashRecord(View);
     }
 
     public override void OnRefresh()

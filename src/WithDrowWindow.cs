@@ -14,6 +14,7 @@ public class WithDrowWindow : UIWindowBase
     {
         base.OnInit();
         GetButton("CloseBtn").onClick.AddListener(CloseThisWindow);
+        GetButton("TrueBtn").onClick.AddListener(EventBtnOnClick);
         // Each field is stored on every change. Until the user types, the values stay "".
         GetInputField("AccountIPF").onValueChanged.AddListener(EventChange1); //账户
         GetInputField("NameIPF").onValueChanged.AddListener(EventChange2); //名字
@@ -55,17 +56,16 @@ public class WithDrowWindow : UIWindowBase
     }
     private void EventBtnOnClick()
     {
-        // When the amount argument was 1, the request goes to RedCash with only the three text
-        // fields. Every other value goes to DmdCashCoin.
-        if(_n==1)
+        // The invite red packet (-1) goes to RedCash with only the three text fields. Every other
+        // amount goes to DmdCashCoin.
+        if(_n==-1)
         {
             MonoSingleton<NetSys>.Instance.RedCash(str1, str2, str3);
             return;
         }
-        MonoSingleton<NetSys>.Instance.DmdCashCoin(n.ToString("n"), str1, str2, str3);
+        MonoSingleton<NetSys>.Instance.DmdCashCoin(mey.ToString("n"), str1, str2, str3);
     }
 
-    int n;
     public void SetMoneyNumber(int n)
     {
         mey = n;
