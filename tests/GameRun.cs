@@ -75,6 +75,15 @@ public sealed class GameRun : IDisposable
     /// <summary>Starts and waits for the home window.</summary>
     public MainGameWindow Home() => WaitFor<MainGameWindow>();
 
+    /// <summary>Logs in from home through the settings window (the editor's WeChat login).</summary>
+    public void LogIn()
+    {
+        Home();
+        Click("SetBtn");
+        Click("OutOnlieBtn");
+        Until(() => PlayStutes.isOnline, what: "login");
+    }
+
     public void Click(string path) => Assert.True(Player.Click(path), "no " + path + " in the open windows:\n" + Player.Show());
 
     public string Text(UIWindowBase window, string name) => window.GetText(name).text;
