@@ -304,6 +304,10 @@ public class Data : MonoSingleton<Data>
         {
             MonoSingleton<MusicMgr>.Instance.NewGameMusicInit();
         }
+        else
+        {
+            MonoSingleton<MusicMgr>.Instance.InitMusic();
+        }
 
         PlayerData localResult = File.Exists(_Path) ? ReadLoadData(out localTime) : new PlayerData();
         

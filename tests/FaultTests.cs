@@ -15,10 +15,15 @@ public class FaultTests
         return form;
     }
 
-    static string LastTip(GameRun run)
+    /// <summary>Logs in and opens the withdrawal form of the invite red packet's end window.</summary>
+    static InviteRedEndWindow WithdrawInviteRedPacket(GameRun run)
     {
-        run.Until(() => run.Open<TipsWindow>() != null, what: "a tip");
-        return run.Text(run.Open<TipsWindow>(), "TipsTxt");
+        run.LogIn();
+        run.Click("RedBtn");
+        var end = run.WaitFor<InviteRedEndWindow>();
+        run.Until(() => end.GetGameObject("State3").activeSelf, what: "state 3");
+        run.Click("Btn2WithDraw");
+        return end;
     }
 
     [Fact]
@@ -34,7 +39,7 @@ public class FaultTests
         run.Click("mainBtn");
         Assert.Equal("提现金额：100元", run.Text(run.Open<WithDrowWindow>(), "TxtDrawa"));
         FillWithdrawal(run, "pay@example.com");
-        Assert.Equal("操作成功", LastTip(run));
+        run.SeesTip("操作成功");
         run.Click("Btn2History");
         var history = run.WaitFor<WithDrowHistoryWindow>();
         run.Until(() => history.GetText("Item0/HistoryTxt2").text.Contains("+100元"), what: "the record");
@@ -45,14 +50,10 @@ public class FaultTests
     public void InviteWithdrawalSendsHbcashAndTheEndWindowShowsItPending()
     {
         using var run = new GameRun();
-        run.LogIn();
-        run.Click("RedBtn");
-        var end = run.WaitFor<InviteRedEndWindow>();
-        run.Until(() => end.GetGameObject("State3").activeSelf, what: "state 3");
-        run.Click("Btn2WithDraw");
+        var end = WithdrawInviteRedPacket(run);
         Assert.Equal("提现金额：10元", run.Text(run.Open<WithDrowWindow>(), "TxtDrawa"));
         FillWithdrawal(run, "pay@example.com");
-        Assert.Equal("操作成功", LastTip(run));
+        run.SeesTip("操作成功");
         run.Click("Btnback");
         run.Click("RedBtn");
         run.Until(() => end.GetGameObject("State1").activeSelf && !end.GetGameObject("State3").activeSelf, what: "pending state");
@@ -73,12 +74,8 @@ public class FaultTests
     public void AnErrorReplyShowsItsTip()
     {
         using var run = new GameRun();
-        run.LogIn();
-        run.Click("RedBtn");
-        var end = run.WaitFor<InviteRedEndWindow>();
-        run.Until(() => end.GetGameObject("State3").activeSelf, what: "state 3");
-        run.Click("Btn2WithDraw");
+        WithdrawInviteRedPacket(run);
         FillWithdrawal(run, "");
-        Assert.Equal("填写的信息有误，请检查后重试", LastTip(run));
+        run.SeesTip("填写的信息有误，请检查后重试");
     }
 }

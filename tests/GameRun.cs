@@ -84,9 +84,18 @@ public sealed class GameRun : IDisposable
         Until(() => PlayStutes.isOnline, what: "login");
     }
 
-    public void Click(string path) => Assert.True(Player.Click(path), "no " + path + " in the open windows:\n" + Player.Show());
+    /// <summary>Clicks as the Player does: a frame runs after each command.</summary>
+    public void Click(string path)
+    {
+        Assert.True(Player.Click(path), "no " + path + " in the open windows:\n" + Player.Show());
+        Engine.Frame();
+    }
 
     public string Text(UIWindowBase window, string name) => window.GetText(name).text;
+
+    /// <summary>Waits until an open tip shows the text.</summary>
+    public void SeesTip(string text) =>
+        Until(() => UIManager.OpenWindows.OfType<TipsWindow>().Any(t => Text(t, "TipsTxt") == text), what: "the tip " + text);
 
     public void Dispose()
     {
