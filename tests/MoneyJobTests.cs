@@ -86,7 +86,7 @@ public class MoneyJobTests
             Assert.Null(run.Open<OutOnlineWindow>());
             Assert.True(!PlayStutes.isOnline && PlayStutes.isOffLine);
             Assert.Null(NetSys.Instance.userInfo);
-            Assert.False(PlayerPrefs.HasKey("usercode"));
+            Assert.Equal("", PlayerPrefs.GetString("usercode"));
         }
         using var again = new GameRun(dataPath: dataPath);
         again.Home();

@@ -146,12 +146,12 @@ public class SceneJobTests
     {
         using var run = new GameRun(start: false);
         var effect = new GameObject("Camera").AddComponent<Effect>();
-        var shader = Shader.Find("Hidden/Blur");
+        var shader = new Shader();
         Assert.Null(effect.Check(null, null));
         var made = effect.Check(shader, null);
         Assert.Equal((shader, HideFlags.DontSave), (made.shader, made.hideFlags));
         Assert.Same(made, effect.Check(shader, made));
-        Assert.NotSame(made, effect.Check(Shader.Find("Other"), made));
+        Assert.NotSame(made, effect.Check(new Shader(), made));
     }
 
     [Fact]

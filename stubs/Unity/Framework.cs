@@ -270,7 +270,7 @@ public delegate void AnimCallBack(params object[] arg);
 public static class AnimSystem
 {
     /// <summary>The alpha each animated object was last set to.</summary>
-    public static readonly Dictionary<GameObject, float> alphas = new Dictionary<GameObject, float>();
+    internal static readonly Dictionary<GameObject, float> alphas = new Dictionary<GameObject, float>();
 
     public static void UguiAlpha(GameObject animObject, float from, float to, float time = 0.5f, float delayTime = 0,
         InterpType interp = InterpType.Default, bool isChild = true, bool ignoreTimeScale = false,
@@ -384,9 +384,7 @@ public abstract class IApplicationStatus
 
 public static class ApplicationStatusManager
 {
-    public static IApplicationStatus s_currentAppStatus;
-
-    public static void EnterStatus<T>() where T : IApplicationStatus => EnterStatus(typeof(T).Name);
+    static IApplicationStatus s_currentAppStatus;
 
     public static void EnterStatus(string statusName)
     {

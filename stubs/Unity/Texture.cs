@@ -37,8 +37,6 @@ namespace UnityEngine
             Array.Copy(colors, pixels, pixels.Length);
         }
 
-        public Color32[] GetPixels32() => (Color32[])pixels.Clone();
-
         public void Apply() { }
 
         public void ReadPixels(Rect source, int destX, int destY)
