@@ -1,6 +1,8 @@
 // Replacement for the UI framework the game is built on (windows, events, timers, animations,
 // resources, pools, language tables, application status), written from its callers in src/.
 // The game's own part of UIWindowBase and UIManager lives in src/ as partial classes.
+// No scenes or prefabs ship, so look-ups are lenient as in Engine.cs: a window's GetX makes a
+// missing object as a blank child, and each asset asked for is a blank placeholder of its type.
 using System;
 using System.Collections;
 using System.Collections.Generic;
