@@ -90,6 +90,7 @@ public class MoneyJobTests
         }
         using var again = new GameRun(dataPath: dataPath);
         again.Home();
+        Assert.Null(MusicMgr.Instance.PlaySound("OnclickButton"));
         again.Click("SetBtn");
         var reopened = again.WaitFor<SetWindow>();
         Assert.False(reopened.GetToggle("SoundTgl").isOn || reopened.GetToggle("BkTgl").isOn || reopened.GetToggle("ShakeTgl").isOn);
