@@ -41,10 +41,9 @@ public class SceneJobTests
         Assert.Null(run.Open<LoadWndWindow>());
     }
 
-    [Fact]
-    public void NativeCallbacksRaiseTheListenersEvents()
+    /// <summary>Every event of DKListener, in the order they are raised.</summary>
+    static List<string> ListenToNative()
     {
-        using var run = new GameRun(start: false);
         var heard = new List<string>();
         DKListener.BannerReceivedEvent += () => heard.Add("banner");
         DKListener.BannerCloseButtonClickEvent += () => heard.Add("close");
@@ -53,6 +52,14 @@ public class SceneJobTests
         DKListener.VideoAdsReadyEvent += () => heard.Add("ready");
         DKListener.VideoAdsCompletedEvent += code => heard.Add("video" + code);
         DKListener.IAPEvent += (way, order) => heard.Add("paid" + way + "," + order);
+        return heard;
+    }
+
+    [Fact]
+    public void NativeCallbacksRaiseTheListenersEvents()
+    {
+        using var run = new GameRun(start: false);
+        var heard = ListenToNative();
         var native = new GameObject("DKUnityToIOSFunction").AddComponent<DKUnityToIOSFunction>();
         native.OnBannerReceivedAd();
         native.OnBannerCloseButtonClick();
@@ -158,12 +165,7 @@ public class SceneJobTests
     public void OffPhoneCallsLogAndCallTheirListenersAtOnce()
     {
         using var run = new GameRun(start: false);
-        var heard = new List<string>();
-        DKListener.SharedEvent += () => heard.Add("shared");
-        DKListener.BannerReceivedEvent += () => heard.Add("banner");
-        DKListener.VideoAdsReadyEvent += () => heard.Add("ready");
-        DKListener.VideoAdsCompletedEvent += code => heard.Add("video" + code);
-        DKListener.NativeReceivedEvent += () => heard.Add("native");
+        var heard = ListenToNative();
         DKCommonUtils.Share(0.5f, 0.5f, "找不同", true);
         DKAdUtils.BannerLoad(true, 0);
         DKVideoAds.Load();
