@@ -177,12 +177,12 @@ public class Data : MonoSingleton<Data>
             {
                 power = value;
             }
-            MonoSingleton<Data>.Instance.SaveLocal();
             if (value == 0 && DateTime.Now > powertime && !MonoSingleton<Data>.Instance.lockPowerAdd)
             {
                 MonoSingleton<Data>.Instance.lockPowerAdd = true;
                 powertime = DateTime.Now.AddMinutes(10);
             }
+            MonoSingleton<Data>.Instance.SaveLocal();
             GlobalEvent.DispatchEvent(EVT.refreshCoin);
         }
     }
@@ -336,8 +336,8 @@ public class Data : MonoSingleton<Data>
     {
         if (MonoSingleton<Data>.Instance.Powertime < DateTime.Now && MonoSingleton<Data>.Instance.LockPowerAdd)
         {
-            MonoSingleton<Data>.Instance.Power += 1;
             MonoSingleton<Data>.Instance.LockPowerAdd = false;
+            MonoSingleton<Data>.Instance.Power += 1;
         }
     }
 

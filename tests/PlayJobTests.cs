@@ -249,6 +249,32 @@ public class PlayJobTests
     }
 
     [Fact]
+    public void PowerAtZeroComesBackOnceAcrossRestarts()
+    {
+        string path;
+        using (var run = new GameRun())
+        {
+            Home(run);
+            Data.Instance.Power = 0;
+            var saved = Data.Instance.ReadLoadData(out _);
+            Assert.True(saved.isLock);
+            Assert.InRange((saved.powerTime - DateTime.Now).TotalMinutes, 9.9, 10);
+            typeof(Data).GetField("powertime", Private).SetValue(Data.Instance, DateTime.Now.AddSeconds(-1));
+            Data.Instance.SaveLocal();
+            path = run.DataPath;
+        }
+        using (var run = new GameRun(dataPath: path))
+        {
+            run.Home();
+            run.Until(() => Data.Instance.Power == 1, what: "power back after the restart");
+        }
+        using var again = new GameRun(dataPath: path);
+        again.Home();
+        again.Wait(0.3);
+        Assert.Equal(1, Data.Instance.Power);
+    }
+
+    [Fact]
     public void WithoutPowerThePowerWindowGivesOneByVideoAndPlays()
     {
         using var run = new GameRun();
@@ -273,7 +299,7 @@ public class PlayJobTests
         Home(run);
         Data.Instance.gameLevel = 4;
         run.Click("Btn2StartGame");
-        run.WaitFor<UrgeWindow>();
+        Assert.Equal("第4关", run.Text(run.WaitFor<UrgeWindow>(), "LevelGameTxt"));
         Assert.Equal(5, Data.Instance.Power);
         run.Click("UrgeBtn");
         run.SeesTip("已提交催更，敬请期待新关卡");
