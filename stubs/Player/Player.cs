@@ -27,13 +27,14 @@ public static class Player
         do { Engine.Frame(); Thread.Sleep(15); } while (DateTime.Now < end);
     }
 
-    /// <summary>The topmost open window's object at this path that has component T, or null.</summary>
+    /// <summary>The topmost open window's shown object (active in the hierarchy, as a finger can
+    /// reach only what is shown) at this path that has component T, or null.</summary>
     public static T Find<T>(string path) where T : Component =>
         UIManager.OpenWindows.Reverse().Select(w => w.transform.FindDeep(path))
-            .Where(t => t != null && t.gameObject.GetExisting(typeof(T)) != null)
+            .Where(t => t != null && t.gameObject.activeInHierarchy && t.gameObject.GetExisting(typeof(T)) != null)
             .Select(t => (T)t.gameObject.GetExisting(typeof(T))).FirstOrDefault();
 
-    /// <summary>Presses a Button, or switches a Toggle; false when no open window holds one.</summary>
+    /// <summary>Presses a shown Button, or switches a shown Toggle; false when no open window holds one.</summary>
     public static bool Click(string path)
     {
         var button = Find<Button>(path);

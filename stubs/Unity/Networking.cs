@@ -2,7 +2,8 @@
 // background task; the coroutine scheduler polls isDone on the loop's thread, so callers read the
 // result there. The environment variable UNITY_HOST_MAP ("host=http://base;host2=http://base2")
 // sends a request for a listed host to that base address (scheme, host and port replaced; path and
-// query kept); it is read on each request. A network failure sets isNetworkError and error.
+// query kept); it is read on each request. A network failure sets isNetworkError and error; while
+// Application.internetReachability is NotReachable a request ends at once that way, as on a phone.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -46,7 +47,13 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            Task.Run(Send);
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                isNetworkError = true;
+                error = "Cannot resolve destination host";
+                done = true;
+            }
+            else Task.Run(Send);
             return new UnityWebRequestAsyncOperation(this);
         }
 
