@@ -14,9 +14,9 @@ public class ADEventControl : MonoSingleton<ADEventControl>
         DKListener.VideoAdsCompletedHandler _handler = PlayAD;
         DKListener.VideoAdsCompletedEvent += _handler;
         handler = _handler;
+        OffMusicAndVibration();
         if (DKVideoAds.IsReady())
         {
-            OffMusicAndVibration();
             DKVideoAds.Show();
         }
         else//重新加载

@@ -52,8 +52,8 @@ public class DKUnityToIOSFunction : MonoBehaviour
     /// <param name="str"></param>
     public void OnVideoAdsCompleted(string str)
     {
-        int code = 4;
-        int.TryParse(str, out code);
+        int code;
+        if (!int.TryParse(str, out code)) code = 4;
         DKListener.OnVideoAdsCompleted(code);
     }
 

@@ -68,8 +68,8 @@ public class MusicMgr : MonoSingleton<MusicMgr>
             if (value)
             {
                 PlayerPrefs.SetInt(SOUND_Set, 1);
-                // Sound on/off only gates new PlaySound calls; sources already playing are not
-                // stopped or muted here.
+                // Sound on/off gates new PlaySound calls and mutes or unmutes the sources already
+                // playing.
                 MonoSingleton<MusicMgr>.Instance.OpenAllSound();
                 _SOUND_Music_IsOpen = true;
             }
@@ -238,11 +238,13 @@ public class MusicMgr : MonoSingleton<MusicMgr>
     public void OpenAllSound()
     {
         isonSound = true;
+        ChangeSoundValue(1);
     }
     public void StopAllSound()
     {
 
         isonSound = false;
+        ChangeSoundValue(0);
     }
     public void ClearAllSound()
     {
