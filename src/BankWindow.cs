@@ -132,8 +132,8 @@ public class BankWindow : UIWindowBase
     }
 
     /// <summary>
-    /// Called for each visible row; rows may be reused, so a listener is added each time the row is
-    /// filled and earlier ones remain attached.
+    /// Called for each visible row; rows may be reused, so the row's earlier listener is removed
+    /// before the one for its current amount is added.
     /// </summary>
     private void updateFunc(int index, RectTransform item)
     {
@@ -143,6 +143,7 @@ public class BankWindow : UIWindowBase
         item.transform.Find("BankBox/TxtMoney").GetComponent<Text>().text = _money.ToString();
         item.transform.Find("BankBox").GetComponent<Toggle>().group =
             scrollView.GetComponent<ToggleGroup>();
+        item.transform.Find("BankBox").GetComponent<Toggle>().onValueChanged.RemoveAllListeners();
         item.transform.Find("BankBox").GetComponent<Toggle>().onValueChanged.AddListener((bool ison) =>
         {
             if (ison)

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
@@ -114,6 +115,7 @@ public class InviteRedEndWindow : UIWindowBase
             list_userdata[_countSprite].usesprite = Sprite.Create(_tex, new Rect(0, 0, _tex.width, _tex.height), new Vector2(0, 0));
 
         }
+        wr.Dispose();
 
         // Advance even on error so one bad URL cannot stall the chain.
         _countSprite++;
@@ -144,7 +146,7 @@ public class InviteRedEndWindow : UIWindowBase
                 var limit = MonoSingleton<NetSys>.Instance.userInfo.hongbao;
                 // Text is also kept in str so a tap on withdraw can repeat it, e.g. limit "10" and
                 // 7.5 collected gives a gap of 2.5.
-                str = GetText("State3").text = "满" + limit + "元即可提现，仅差" + (float.Parse(limit) - allMoney) + "元";
+                str = GetText("State3").text = "满" + limit + "元即可提现，仅差" + (float.Parse(limit, CultureInfo.InvariantCulture) - allMoney) + "元";
                 GetSlider("Slider").value = slider;
             }
         });
@@ -160,7 +162,7 @@ public class InviteRedEndWindow : UIWindowBase
     /// </summary>
     void OnClickWithDrawa()
     {
-        if (allMoney >= float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao))
+        if (allMoney >= float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao, CultureInfo.InvariantCulture))
         {
             if(state == 1)
             {
@@ -191,10 +193,10 @@ public class InviteRedEndWindow : UIWindowBase
         item.transform.Find("Mask/ImgHand").GetComponent<Coffee.UIExtensions.UIEffect>().effectFactor = userData.inactive ? 0 : 1;
         item.transform.Find("NameTxt").GetComponent<Text>().text = userData.name;
         item.transform.Find("StateTxt").GetComponent<Text>().text = userData.inactive ? "<color=#1F44BC><size=96>" + userData.money.ToString("f2") + "元</size></color>" : "<color=#1AA100><size=72>下载App，登录激活!</size></color>";
+        // A recycled row drops the ShareEvent of the friend it showed before.
+        item.transform.Find("StateTxt").transform.GetComponent<Button>().onClick.RemoveListener(ShareEvent);
         if (!userData.inactive)
         {
-            // Listeners are added without removal, so a recycled row can gain several ShareEvent
-            // handlers.
             item.transform.Find("StateTxt").transform.GetComponent<Button>().onClick.AddListener(ShareEvent);
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
@@ -45,16 +46,13 @@ public class InviteRedWindow : UIWindowBase
         {
             StartCoroutine(base.EnterAnim(animComplete, callBack, objs));
         });
-        AnimSystem.UguiAlpha(m_bgMask, 0, 0.6f, 0.3f, 0, InterpType.Default, true, false, RepeatType.Once, -1, (obj) =>
-        {
-            StartCoroutine(base.EnterAnim(animComplete, callBack, objs));
-        });
+        AnimSystem.UguiAlpha(m_bgMask, 0, 0.6f, 0.3f, 0, InterpType.Default, true, false, RepeatType.Once, -1);
         yield return new WaitForEndOfFrame();
 
     }
     void RefreshView()
     {
-        string[] _str = _money.ToString("f2").Split('.');
+        string[] _str = _money.ToString("f2", CultureInfo.InvariantCulture).Split('.');
         GetText("MoneyTxt1").text = _str[0];
         GetText("MoneyTxt2").text = _str[1];
         GetText("BtnTxt").text = "邀请好友领取红包（" + _num + "/5）";
@@ -108,8 +106,9 @@ public class InviteRedWindow : UIWindowBase
     }
     public void SetRefresh(List<UserData> _list_hand)
     {
-        _money = float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao);
+        _money = float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao, CultureInfo.InvariantCulture);
         _num = 0;
+        GrayPoint = 0;
         // Only the first five friends count towards the n/5 progress.
         for (int i = 0; i < Mathf.Min(_list_hand.Count, 5); i++)
         {
@@ -117,7 +116,7 @@ public class InviteRedWindow : UIWindowBase
             {
                 _num++;
             }
-            // GrayPoint is never reset, so once set it keeps the first value across reopenings.
+            // GrayPoint is reset above, so each refresh points at the first friend still inactive.
             if (!_list_hand[i].inactive && GrayPoint == 0)
             {
                 GrayPoint = i + 1;

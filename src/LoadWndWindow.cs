@@ -13,14 +13,14 @@ public class LoadWndWindow : UIWindowBase
         GetButton("BtnYKDL").onClick.AddListener(YKDL);
         GetButton("BtnTxtYHXY").onClick.AddListener(Btn2OpenYHXY);
         GetButton("BtnTxtYSZC").onClick.AddListener(Btn2OpenYSXY);
+        GetToggle("LognTg").onValueChanged.AddListener(SetToggle);
 
         base.OnInit();
 
     }
     public override void OnOpen()
     {
-        // Reads the consent toggle only when the window opens, so a later change is not seen until
-        // it reopens.
+        // Reads the consent toggle when the window opens; a later change comes through its listener.
         SetToggle(GetToggle("LognTg").isOn);
     }
     public override void OnRefresh()

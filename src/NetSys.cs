@@ -2,6 +2,7 @@ using LitJson;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -133,9 +134,8 @@ public class NetSys : MonoSingleton<NetSys>
         string url = "https://levels.example/data/"+ Progress + ".json";
         UnityWebRequest wr = UnityWebRequest.Get(url);
         yield return wr.SendWebRequest();
-        // Only HTTP errors are checked here; a network error falls through to parsing an empty
-        // body. On error the callback is never invoked.
-        if (wr.isHttpError)
+        // On an HTTP or network error the callback is never invoked.
+        if (wr.isHttpError || wr.isNetworkError)
         {
             Debug.Log("DownLoadError" + ":" + wr.error);
         }
@@ -155,6 +155,7 @@ public class NetSys : MonoSingleton<NetSys>
             }
             callBack.Invoke(pic);
         }
+        wr.Dispose();
     }
 
 
@@ -172,7 +173,7 @@ public class NetSys : MonoSingleton<NetSys>
         string url = "https://levels.example/data/total.json";
         UnityWebRequest wr = UnityWebRequest.Get(url);
         yield return wr.SendWebRequest();
-        if (wr.isHttpError)
+        if (wr.isHttpError || wr.isNetworkError)
         {
             Debug.Log("DownLoadError" + ":" + wr.error);
         }
@@ -181,6 +182,7 @@ public class NetSys : MonoSingleton<NetSys>
             ToTal tal = JsonMapper.ToObject<ToTal>(wr.downloadHandler.text);
             callBack.Invoke(tal);
         }
+        wr.Dispose();
     }
     public void GetRedInfo()
     {
@@ -200,11 +202,11 @@ public class NetSys : MonoSingleton<NetSys>
         }
 
         // Claimed invitees come first with their reward amount, waiting ones follow with 0;
-        // float.Parse throws if a reward string is not numeric.
+        // float.Parse throws if a reward string is not numeric; the server writes it with a point.
         list_userdata = new List<UserData>();
         for (int i = 0; i < invitedata.gotlist.Length; i++)
         {
-            list_userdata.Add(new UserData(invitedata.gotlist[i].nickname, float.Parse(invitedata.gotlist[i].hongbao), invitedata.gotlist[i].avatarurl, true));
+            list_userdata.Add(new UserData(invitedata.gotlist[i].nickname, float.Parse(invitedata.gotlist[i].hongbao, CultureInfo.InvariantCulture), invitedata.gotlist[i].avatarurl, true));
         }
         for (int i = 0; i < invitedata.waitlist.Length; i++)
         {
@@ -329,6 +331,7 @@ public class NetSys : MonoSingleton<NetSys>
         {
             e.Invoke();
         }
+        webRequest.Dispose();
     }
     #endregion
 
@@ -391,19 +394,21 @@ public class NetSys : MonoSingleton<NetSys>
         yield return 0;
         byte[] data = texture1.EncodeToPNG();
         System.IO.File.WriteAllBytes(sspath, data);
+        Destroy(texture1);
 
     }
 
     /// <summary>
     /// A JSON object reply containing "error" is treated as an {"error": ...} object and reduced to
-    /// that field, e.g. {"error":"lack"} becomes "lack", which matches a WarnTxt key.
+    /// that field, e.g. {"error":"lack"} becomes "lack", which matches a WarnTxt key; an object
+    /// without that field comes back as it is.
     /// </summary>
     public string NetSysInfoChange(string text)
     {
         if (text.Contains("error") && text.TrimStart().StartsWith("{"))
         {
             Error error = JsonMapper.ToObject<Error>(text);
-            return error.error;
+            return error.error ?? text;
         }
         return text;
     }
@@ -419,6 +424,7 @@ public class NetSys : MonoSingleton<NetSys>
         yield return webRequest.SendWebRequest();
         if (webRequest.isHttpError || webRequest.isNetworkError)
         {
+            webRequest.Dispose();
             Tips_Net(LanguageManager.GetContentByKey("Chinese/NetError"));
         }
         else
@@ -426,6 +432,7 @@ public class NetSys : MonoSingleton<NetSys>
             // The conversion runs twice; a plain key such as "lack" comes through the second pass
             // unchanged.
             string result = NetSysInfoChange(webRequest.downloadHandler.text);
+            webRequest.Dispose();
             result = NetSysInfoChange(result);
             if (!string.IsNullOrEmpty(result))
             {
@@ -460,11 +467,13 @@ public class NetSys : MonoSingleton<NetSys>
         yield return webRequest.SendWebRequest();
         if (webRequest.isHttpError || webRequest.isNetworkError)
         {
+            webRequest.Dispose();
             Tips_Net(LanguageManager.GetContentByKey("Chinese/NetError"));
         }
         else
         {
             string result = NetSysInfoChange(webRequest.downloadHandler.text);
+            webRequest.Dispose();
             result = NetSysInfoChange(result);
             if (!string.IsNullOrEmpty(result))
             {
@@ -493,6 +502,7 @@ public class NetSys : MonoSingleton<NetSys>
         yield return webRequest.SendWebRequest();
         if (webRequest.isHttpError || webRequest.isNetworkError)
         {
+            webRequest.Dispose();
             Tips_Net(LanguageManager.GetContentByKey("Chinese/NetError"));
             // Only in the status check does a network failure also switch the player to offline.
             MonoSingleton<PlayerStatusChange>.Instance.InOffLine();
@@ -500,6 +510,7 @@ public class NetSys : MonoSingleton<NetSys>
         else
         {
             string result = NetSysInfoChange(NetSysInfoChange(webRequest.downloadHandler.text));
+            webRequest.Dispose();
 
             if (!string.IsNullOrEmpty(result))
             {
@@ -695,6 +706,7 @@ public class NetTool : MonoSingleton<NetTool>
             Sprite sprite1 = Sprite.Create(texture1, new Rect(0, 0, texture1.width, texture1.height), new Vector2(0, 0));
             image.sprite = sprite1;
         }
+        wr.Dispose();
     }
 
     /// <summary>
@@ -722,6 +734,8 @@ public class NetTool : MonoSingleton<NetTool>
             LocalPic localPic = new LocalPic(sprite1, sprite2, Points);
             callBack.Invoke(localPic);
         }
+        wr1.Dispose();
+        wr2.Dispose();
     }
 
     public IEnumerator GetImage(string url, UnityEngine.UI.Image image, string EvenStr)
@@ -738,6 +752,7 @@ public class NetTool : MonoSingleton<NetTool>
             image.sprite = sprite1;
             GlobalEvent.DispatchEvent(EvenStr);
         }
+        wr.Dispose();
     }
 }
 #endregion

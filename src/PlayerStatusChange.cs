@@ -37,6 +37,7 @@ public class PlayerStatusChange : MonoSingleton<PlayerStatusChange>
     public void LoadStartGame()
     {
         ///获取用户登录信息
+        DKWeChatListener.WeChatLoginEvent -= weChatLogin;
         weChatLogin = LoginStartGame;
         DKWeChatListener.WeChatLoginEvent += weChatLogin;
         GlobalEvent.DispatchEvent(EVT.OpenNetLoading);

@@ -61,6 +61,7 @@ public class DKUnityWeChatFunction : MonoBehaviour
                 DKWeChatListener.OnWeChatLogin(false, "无效响应！");
             }
         }
+        webRequest.Dispose();
     }
 
     /// <summary>
@@ -190,7 +191,9 @@ public class DKWeChatUtils
             // The file is overwritten on every call, so only one QR image exists at a time.
             imagePath = Application.persistentDataPath + "/QRCode.png";
             // The image is JPEG-encoded even though the file is named .png.
-            byte[] bytes = GenerateQRCodeImage(content, wah).EncodeToJPG();
+            Texture2D texture = GenerateQRCodeImage(content, wah);
+            byte[] bytes = texture.EncodeToJPG();
+            Object.Destroy(texture);
             File.WriteAllBytes(imagePath, bytes);
         }
         catch

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -63,7 +64,7 @@ public class WithDrowWindow : UIWindowBase
             MonoSingleton<NetSys>.Instance.RedCash(str1, str2, str3);
             return;
         }
-        MonoSingleton<NetSys>.Instance.DmdCashCoin(mey.ToString("n"), str1, str2, str3);
+        MonoSingleton<NetSys>.Instance.DmdCashCoin(mey.ToString("n", CultureInfo.InvariantCulture), str1, str2, str3);
     }
 
     public void SetMoneyNumber(int n)
@@ -75,7 +76,7 @@ public class WithDrowWindow : UIWindowBase
         _n = n;
         if (n == -1)
         {
-            mey =(int) float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao);
+            mey =(int) float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao, CultureInfo.InvariantCulture);
         }
 
         GetText("TxtDrawa").text = "提现金额：" + mey + "元";

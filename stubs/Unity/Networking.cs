@@ -24,7 +24,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -58,6 +58,9 @@ namespace UnityEngine.Networking
         }
 
         internal bool IsDone => done;
+
+        /// <summary>Lets go of the request and its download handler, as Unity's does.</summary>
+        public void Dispose() => downloadHandler = null;
 
         async Task Send()
         {
