@@ -427,7 +427,7 @@ public class GamePlayWindow : UIWindowBase
     {
         if (GameLock) return;
         TimeSpan _LeaveTime = _GameTime - DateTime.Now;
-        GetText("time").text = _LeaveTime.ToString(@"mm\:ss");
+        GetText("time").text = (_LeaveTime > TimeSpan.Zero ? _LeaveTime : TimeSpan.Zero).ToString(@"mm\:ss");
         // isGotoLock makes sure the lose window opens only once.
         if (isGotoLock || _LeaveTime > TimeSpan.Zero) return;
         GlobalEvent.DispatchEvent("Destory");
@@ -446,6 +446,7 @@ public class GamePlayWindow : UIWindowBase
     public override void OnClose()
     {
         base.OnClose();
+        GlobalEvent.RemoveEvent("TouchDown", TouchEvent);
         GlobalEvent.DispatchEvent("Destory");
         GlobalEvent.DispatchEvent("OpenTouch", false);
         Debug.Log("关闭效果");

@@ -11,7 +11,9 @@ public class GameStatus2 : IApplicationStatus
 
     public override void OnExitStatus()
     {
-
+        GlobalEvent.RemoveEvent(EVT.CloseNetLoading, CloseNetDataLoading);
+        GlobalEvent.RemoveEvent(EVT.OpenNetLoading, OpenNetDataLoading);
+        GlobalEvent.RemoveEvent("StartRun", StartRun);
     }
 
     public override void OnUpdate()

@@ -98,16 +98,20 @@ public class PicControl : MonoSingleton<PicControl>
             _initLock = false;
         }
     }
+    float _askTime;
     /// <summary>
     /// An empty queue after the initial fill triggers one fetch for the current level, and reloads
     /// the total if it is still 0; the result arrives later, so this call still returns false.
+    /// Calls within 10 s of that fetch wait for it instead of asking again; a fetch that never
+    /// answers is asked again after that.
     /// </summary>
     public bool IsHavLoadData()
     {
         if (picsData.Count <= 0)
         {
-            if (!_initLock)
+            if (!_initLock && Time.time >= _askTime)
             {
+                _askTime = Time.time + 10;
                 if (_Total == 0)
                 {
                     MonoSingleton<NetSys>.Instance.GetToTal(_GetTotal);

@@ -80,8 +80,8 @@ public class TouchSys : MonoSingleton<TouchSys>
         Touch[] touches = Input.touches;
 
 
-        // Slots whose finger has lifted are freed first, so new touches in the same frame can
-        // reuse them.
+        // Slots whose finger has lifted are freed first and moved behind the tracked ones, so new
+        // touches in the same frame can reuse them and the order of arrival is kept.
         foreach (MyFinger f in MyFinger.Fingers)
         {
             if (f.id != -1)
@@ -101,6 +101,11 @@ public class TouchSys : MonoSingleton<TouchSys>
 
                 }
             }
+        }
+        foreach (MyFinger freed in MyFinger.Fingers.FindAll(f => f.id == -1))
+        {
+            MyFinger.Fingers.Remove(freed);
+            MyFinger.Fingers.Add(freed);
         }
 
         foreach (Touch t in touches)
@@ -132,9 +137,10 @@ public class TouchSys : MonoSingleton<TouchSys>
 
 
 
-        // Multi-touch is ignored for tap, move and effect handling.
+        // Multi-touch is ignored for tap, move and effect handling, and restarts the hold count.
         if (touches.Length >= 2)
         {
+            touchTime = 0;
             return;
         }
 

@@ -7,8 +7,9 @@ public class UIControl : MonoSingleton<UIControl>
     /// </summary>
     public void GoToPlayGame()
     {
-        // A repeat level beyond the available total resets to 0, meaning no repeat.
-        if (Data.Instance.repeatlevel > PicControl.Instance._Total)
+        // A repeat level beyond the available total resets to 0, meaning no repeat; while the total
+        // is not loaded yet it is kept.
+        if (PicControl.Instance._Total != 0 && Data.Instance.repeatlevel > PicControl.Instance._Total)
         {
             Data.Instance.repeatlevel = 0; 
         }
