@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -150,6 +151,14 @@ public class MoneyJobTests
         run.Click("ShareBtn");
         run.WaitFor<ShareWindow>();
         run.Click("BG");
+        run.Click("CloseBtn");
+        // A phone that writes a decimal comma reads and splits the amount as the server wrote it.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        run.Click("RedBtn");
+        run.Until(() => invite.enabled, what: "the invite window");
+        Assert.Equal(("10", "00"), (run.Text(invite, "MoneyTxt1"), run.Text(invite, "MoneyTxt2")));
+        CultureInfo.CurrentCulture = culture;
         run.Click("CloseBtn");
         // Below the user's limit the withdrawal only repeats how much is missing.
         NetSys.Instance.code = EditorCode;

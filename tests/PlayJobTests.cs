@@ -327,6 +327,23 @@ public class PlayJobTests
         Assert.InRange(Left(play), left - 41, left - 40);
         Assert.Equal(2, play.levelPoint.Count);
         Assert.Equal(2, run.Log.Count(l => l == "Handheld.Vibrate"));
+        // Two fingers, the first lifts: the one left is followed and its release taps, the lifted
+        // one taps nowhere.
+        left = Left(play);
+        Touches((0, 500, -300, TouchPhase.Began), (1, 860, 620, TouchPhase.Began));
+        Touches((0, 500, -300, TouchPhase.Ended), (1, 860, 620, TouchPhase.Stationary));
+        Touches((1, 860, 620, TouchPhase.Stationary));
+        Touches((1, 860, 620, TouchPhase.Ended));
+        Touches();
+        Assert.InRange(Left(play), left - 0.5, left);
+        Assert.Equal(1, play.levelPoint.Count);
+    }
+
+    /// <summary>One frame with these fingers on the picture (x from the left, y from the top).</summary>
+    static void Touches(params (int id, int x, int y, TouchPhase phase)[] fingers)
+    {
+        Input.touches = fingers.Select(f => new Touch { fingerId = f.id, position = new Vector2(f.x, 780 - f.y), phase = f.phase }).ToArray();
+        Engine.Frame();
     }
 
     [Fact]
@@ -414,9 +431,31 @@ public class PlayJobTests
     }
 
     [Fact]
+    public void PressingPlayTwiceWhileALevelLoadsAsksForItOnce()
+    {
+        using var run = new GameRun();
+        Home(run);
+        Application.internetReachability = NetworkReachability.NotReachable;
+        for (int i = 0; i < 3; i++) PicControl.Instance.ReadPic();
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        var queue = (Queue<LocalPic>)typeof(PicControl).GetField("picsData", Private).GetValue(PicControl.Instance);
+        run.Click("Btn2StartGame");
+        run.Click("Btn2StartGame");
+        run.Until(() => queue.Count > 0, what: "the level");
+        run.Wait(0.5);
+        Assert.Equal(1, queue.Count);
+    }
+
+    [Fact]
     public void RepeatLevelsPastTheLastOneRunOutToTheUrgeWindow()
     {
         using var run = new GameRun();
+        // Before the total is loaded the repeat level is kept.
+        run.Home();
+        Data.Instance.repeatlevel = 2;
+        run.Click("Btn2StartGame");
+        run.SeesTip("数据加载中，请稍候");
+        Assert.Equal(2, Data.Instance.repeatlevel);
         Home(run);
         Data.Instance.gameLevel = 4;
         Data.Instance.repeatlevel = 3;

@@ -90,6 +90,7 @@ public class RuleTests
         Assert.Equal("lack", NetSys.Instance.NetSysInfoChange("{\"error\":\"lack\"}"));
         Assert.Equal("lack", NetSys.Instance.NetSysInfoChange("lack"));
         Assert.Equal("{\"status\":\"0\"}", NetSys.Instance.NetSysInfoChange("{\"status\":\"0\"}"));
+        Assert.Equal("{\"nickname\":\"terror\"}", NetSys.Instance.NetSysInfoChange("{\"nickname\":\"terror\"}"));
         Assert.Equal(12, NetSys.GetValue<int>("12"));
         Assert.Equal("no", NetSys.GetValue<string>("no"));
     }

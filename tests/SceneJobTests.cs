@@ -29,9 +29,8 @@ public class SceneJobTests
         run.Click("LoadBtn");
         run.SeesTip("未同意协议");
         Assert.False(PlayStutes.isOnline);
-        // The window reads the toggle when it opens.
+        // Ticking the agreement is seen at once.
         run.Click("LognTg");
-        UIManager.OpenUIWindow<LoadWndWindow>();
         Assert.Equal(1, PlayerPrefs.GetInt("isread"));
         run.Click("LoadBtn");
         run.Until(() => PlayStutes.isOnline, what: "the login");
