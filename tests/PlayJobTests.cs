@@ -12,6 +12,7 @@ public class PlayJobTests
     const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
     static readonly FieldInfo GameTime = typeof(GamePlayWindow).GetField("_GameTime", Private);
     static readonly FieldInfo InitLock = typeof(PicControl).GetField("_initLock", Private);
+    static readonly FieldInfo PicQueue = typeof(PicControl).GetField("picsData", Private);
     const string EditorCode = "这里替换成你的测试code";
 
     /// <summary>Home with the new-player packet taken (gold 8.88) and the levels queued.</summary>
@@ -438,7 +439,7 @@ public class PlayJobTests
         Application.internetReachability = NetworkReachability.NotReachable;
         for (int i = 0; i < 3; i++) PicControl.Instance.ReadPic();
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        var queue = (Queue<LocalPic>)typeof(PicControl).GetField("picsData", Private).GetValue(PicControl.Instance);
+        var queue = (Queue<LocalPic>)PicQueue.GetValue(PicControl.Instance);
         run.Click("Btn2StartGame");
         run.Click("Btn2StartGame");
         run.Until(() => queue.Count > 0, what: "the level");
