@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The mended faults M1 to M5, each through the running game and the stand-in server.</summary>
+/// <summary>Mended faults of withdrawals, the history, ads and server replies, each through the running game and the stand-in server.</summary>
 public class FaultTests
 {
     static WithDrowWindow FillWithdrawal(GameRun run, string account)

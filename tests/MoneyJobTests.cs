@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 14 to 20: bank, settings, WeChat login, invite red packets, sharing, rules, tips.</summary>
+/// <summary>Bank, settings, WeChat login, invite red packets, sharing, rules, tips.</summary>
 public class MoneyJobTests
 {
     const string EditorCode = "这里替换成你的测试code";

@@ -6,7 +6,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 3 to 13: red packets, a level's play and its ends, power and the urge window.</summary>
+/// <summary>Red packets, a level's play and its ends, power and the urge window.</summary>
 public class PlayJobTests
 {
     const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;

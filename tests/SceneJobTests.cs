@@ -6,7 +6,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 21 to 24: the login window, native callbacks, scene components, public calls.</summary>
+/// <summary>The login window, native callbacks, scene components, public calls.</summary>
 public class SceneJobTests
 {
     static string ServerText(string file) => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", file)).TrimEnd();

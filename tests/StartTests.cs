@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 and 2: the start, online and offline.</summary>
+/// <summary>The start, online and offline.</summary>
 public class StartTests
 {
     [Fact]
