@@ -67,7 +67,7 @@ public class DKAdUtils
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic(
+            new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic(
                 "bannerLoad", anchorAtBottom, posY
             );
         }
@@ -111,7 +111,7 @@ public class DKAdUtils
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic("bannerRemove");
+            new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic("bannerRemove");
         }
         else
         {
@@ -130,7 +130,7 @@ public class DKAdUtils
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic("bannerHide");
+            new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic("bannerHide");
         }
         else
         {
@@ -149,7 +149,7 @@ public class DKAdUtils
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic("bannerShow");
+            new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic("bannerShow");
         }
         else
         {
@@ -171,7 +171,7 @@ public class DKAdUtils
         {
             // The Java method name has to match the Android class exactly. A wrong name shows up
             // only at runtime as a missing-method error.
-            return ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic<float>("getBannerWidth");
+            return new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic<float>("getBannerWidth");
         }
         // Outside the devices a fixed 750 stands in for the width, so editor layout uses that
         // value.
@@ -190,7 +190,7 @@ public class DKAdUtils
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            return ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic<float>("getBannerHeight");
+            return new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic<float>("getBannerHeight");
         }
         // Outside the devices the height is a fixed 240 (12 * 20).
         return 12.0f * 20.0f;
@@ -207,7 +207,7 @@ public class DKAdUtils
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic("interstitialLoad");
+            new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic("interstitialLoad");
         }
         else
         {
@@ -226,7 +226,7 @@ public class DKAdUtils
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic("interstitialShow");
+            new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic("interstitialShow");
         }
         else
         {
@@ -260,7 +260,7 @@ public class DKVideoAds
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic("videoLoad");
+            new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic("videoLoad");
         }
         else
         {
@@ -280,7 +280,7 @@ public class DKVideoAds
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            return ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic<bool>("videoIsReady");
+            return new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic<bool>("videoIsReady");
         }
         // Off-device the video always reports as ready, so in the editor code that gates on
         // IsReady always takes the ready path.
@@ -295,7 +295,7 @@ public class DKVideoAds
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic("videoShow");
+            new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic("videoShow");
         }
         else
         {
@@ -351,7 +351,7 @@ public class DKNativeAds
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic("nativeLoad");
+            new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic("nativeLoad");
         }
         else
         {
@@ -367,7 +367,7 @@ public class DKNativeAds
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic("nativeRemove");
+            new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic("nativeRemove");
         }
         else
         {
@@ -382,7 +382,7 @@ public class DKNativeAds
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic(
+            new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic(
                 "nativeShow", centerX, centerY);
         }
         else
@@ -398,7 +398,7 @@ public class DKNativeAds
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic(
+            new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic(
                 "nativeHide", isHide);
         }
         else
@@ -417,7 +417,7 @@ public class DKNativeAds
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            return ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic<bool>(
+            return new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic<bool>(
                 "nativeIsReady");
         }
         // Off-device the native ad always reports as ready and, below, as never hidden, with a
@@ -432,7 +432,7 @@ public class DKNativeAds
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            return ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic<bool>(
+            return new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic<bool>(
                 "nativeIsHidden");
         }
         return false;
@@ -445,7 +445,7 @@ public class DKNativeAds
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            return ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic<float>(
+            return new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic<float>(
                 "getNativeWidth");
         }
         return 750.0f;
@@ -458,7 +458,7 @@ public class DKNativeAds
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            return ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic<float>(
+            return new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic<float>(
                 "getNativeHeight");
         }
         return 1228.0f;

@@ -153,7 +153,7 @@ public class Data : MonoSingleton<Data>
     public void SaveLocal()
     {
         SaveTime = DateTime.Now;
-        userinfo = new PlayerData(gameLevel, repeatlevel, power, saveTime, powertime, lockPowerAdd, (double)glod, redpaglevel, redpagNum,FigureId);
+        userinfo = new PlayerData(gameLevel, repeatlevel, power, saveTime, powertime, lockPowerAdd, glod, redpaglevel, redpagNum,FigureId);
         StartCoroutine(SaveLocalAsync(userinfo, _Path));
     }
     public DateTime Powertime

@@ -111,7 +111,7 @@ public class DKWeChatUtils
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            return ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic<bool>("wechatAvailable");
+            return new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic<bool>("wechatAvailable");
         }
         else
         {
@@ -132,7 +132,7 @@ public class DKWeChatUtils
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic("wechatLogin");
+            new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic("wechatLogin");
         }
         else
         {
@@ -159,7 +159,7 @@ public class DKWeChatUtils
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            ((AndroidJavaObject)new AndroidJavaClass("org.cocos2dx.cpp.DKUtils")).CallStatic("wechatShare", imagePath, toFriend);
+            new AndroidJavaClass("org.cocos2dx.cpp.DKUtils").CallStatic("wechatShare", imagePath, toFriend);
         }
         else
         {
