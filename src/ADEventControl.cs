@@ -11,9 +11,8 @@ public class ADEventControl : MonoSingleton<ADEventControl>
     public virtual void PlayAvdeo(Action trueAct, Action falseAct = null)
     {
         adAction = trueAct;
-        DKListener.VideoAdsCompletedHandler _handler = PlayAD;
-        DKListener.VideoAdsCompletedEvent += _handler;
-        handler = _handler;
+        handler = PlayAD;
+        DKListener.VideoAdsCompletedEvent += handler;
         OffMusicAndVibration();
         if (DKVideoAds.IsReady())
         {
@@ -24,7 +23,7 @@ public class ADEventControl : MonoSingleton<ADEventControl>
             DKVideoAds.Load();
             UIManager.Tips(LanguageManager.GetContentByKey("Chinese/NoVideo"));
             falseAct?.Invoke();
-            DKListener.VideoAdsCompletedEvent -= _handler;
+            DKListener.VideoAdsCompletedEvent -= handler;
             OpenMusicAndVibration();
         }
     }

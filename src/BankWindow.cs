@@ -138,7 +138,6 @@ public class BankWindow : UIWindowBase
     private void updateFunc(int index, RectTransform item)
     {
         int _money = info.list[index];
-        int _index = index;
         item.gameObject.SetActive(true);
         item.transform.Find("BankBox/TxtMoney").GetComponent<Text>().text = _money.ToString();
         item.transform.Find("BankBox").GetComponent<Toggle>().group =
@@ -154,7 +153,7 @@ public class BankWindow : UIWindowBase
                 _indexInt = index + Data.Instance.Redpaglevel;
                 // Any amount above the first one swaps the withdraw button for the upgrade button,
                 // but only when the same within-10 condition as the tip holds.
-                if (_index > 0 && Data.Instance.Glod >= info.list[0] - 10)
+                if (index > 0 && Data.Instance.Glod >= info.list[0] - 10)
                 {
                     BtnRedUpState(true);
                 }

@@ -284,9 +284,8 @@ public class Data : MonoSingleton<Data>
     /// <returns></returns>
     public PlayerData ReadNetData(PlayerData result,out DateTime NetTime)
     {
-        PlayerData netResult = result;
-        NetTime = netResult.time;
-        return netResult;
+        NetTime = result.time;
+        return result;
     }
     /// <summary>
     /// 创建游戏数据

@@ -101,8 +101,7 @@ public static class DataSys
         {
             list_data = new List<int>();
 
-            int aa = 888;
-            list_data.Add(aa);
+            list_data.Add(888);
        
             DataSys.GetData(924,18, list_data, 10, 100, 10, 0, 0, 0,false);
        
@@ -165,8 +164,7 @@ public static class DataSys
 
 
     public static void GetData(int allmoney, int alllevel, List<int> list, int min, int max, int per, int min1, int max1, int per1,bool HavMaxRedPag = false) {
-        int[] redData = new int[alllevel];
-        redData = GetRedFloat(allmoney, alllevel, min, max, per, min1, max1, per1,HavMaxRedPag);
+        int[] redData = GetRedFloat(allmoney, alllevel, min, max, per, min1, max1, per1,HavMaxRedPag);
         for (int i = 0; i < redData.Length; i++)
         {
             list.Add(redData[i]);

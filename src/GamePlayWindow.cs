@@ -65,7 +65,6 @@ public class GamePlayWindow : UIWindowBase
         GetRectTransform("GameBG2").anchoredPosition -= new Vector2(0, per);
         GetPosition("GameBG1", true);
         GetPosition("GameBG2", true);
-        var pos1 = GetRectTransform("GameBG1").sizeDelta;
         // Hit bounds of 1040x780 design units scale with the same factor as the images.
         picX *= Par;
         picY *= Par;
@@ -368,18 +367,12 @@ public class GamePlayWindow : UIWindowBase
         image.color = c;      
         if (istrue)
         {
-            RectTransform rt3 = newicon2.GetComponent<RectTransform>();
-
-            RectTransform rt4 = newicon.GetComponent<RectTransform>();
             vec2_2 = new Vector2(point.Width, point.Height);
-            rt4.sizeDelta = vec2_2;
-            rt3.sizeDelta = vec2_2;
-            RectTransform rt5 = newicon2.GetComponent<RectTransform>();
-
-            RectTransform rt6 = newicon.GetComponent<RectTransform>();
+            rt.sizeDelta = vec2_2;
+            rt2.sizeDelta = vec2_2;
             vec2_2 = new Vector2(point.PointX, picY - point.PointY);
-            rt6.anchoredPosition = vec2_2;
-            rt5.anchoredPosition = vec2_2;
+            rt.anchoredPosition = vec2_2;
+            rt2.anchoredPosition = vec2_2;
             if (playAni)
             {
                 newicon2.GetComponent<Animation>().Play();

@@ -47,7 +47,7 @@ public class UIControl : MonoSingleton<UIControl>
                 }
                 else
                 {
-                    PowerPopWindow powerWin = UIManager.OpenUIWindow<PowerPopWindow>();
+                    UIManager.OpenUIWindow<PowerPopWindow>();
                 }
             }
         }
