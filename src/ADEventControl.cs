@@ -6,12 +6,12 @@ public class ADEventControl : MonoSingleton<ADEventControl>
 {
     protected DKListener.VideoAdsCompletedHandler handler;
     protected Action adAction;
-    bool _ADMusicState;
     bool _ADVibration;
+    bool _ADMusicState;
     public virtual void PlayAvdeo(Action trueAct, Action falseAct = null)
     {
         adAction = trueAct;
-        handler = PlayAD;
+        handler = VideoAdsCompleted;
         DKListener.VideoAdsCompletedEvent += handler;
         OffMusicAndVibration();
         if (DKVideoAds.IsReady())
@@ -27,9 +27,9 @@ public class ADEventControl : MonoSingleton<ADEventControl>
             OpenMusicAndVibration();
         }
     }
-    private void PlayAD(int i)//成功回调监听
+    private void VideoAdsCompleted(int code)//成功回调监听
     {
-        if (i == 0)
+        if (code == 0)
         {
             DKListener.VideoAdsCompletedEvent -= handler;
             OpenMusicAndVibration();
@@ -44,15 +44,15 @@ public class ADEventControl : MonoSingleton<ADEventControl>
     }
     private void OffMusicAndVibration()
     {
-        _ADMusicState = MonoSingleton<MusicMgr>.Instance.Vibrate;
-        _ADVibration = MonoSingleton<MusicMgr>.Instance.Bk_Music_IsOpen;
+        _ADVibration = MonoSingleton<MusicMgr>.Instance.Vibrate;
+        _ADMusicState = MonoSingleton<MusicMgr>.Instance.Bk_Music_IsOpen;
         MonoSingleton<MusicMgr>.Instance.Vibrate = false;
         MonoSingleton<MusicMgr>.Instance.Bk_Music_IsOpen = false;
     }
     private void OpenMusicAndVibration()
     {
-        MonoSingleton<MusicMgr>.Instance.Vibrate = _ADMusicState;
-        MonoSingleton<MusicMgr>.Instance.Bk_Music_IsOpen = _ADVibration;
+        MonoSingleton<MusicMgr>.Instance.Vibrate = _ADVibration;
+        MonoSingleton<MusicMgr>.Instance.Bk_Music_IsOpen = _ADMusicState;
     }
 
     public static bool isShowNativeAds;

@@ -35,7 +35,7 @@ public class TouchSys : MonoSingleton<TouchSys>
 {
 
     GameObject markPerfab;
-    bool isLockTouchControl = false;
+    bool isTouchControlOpen = false;
     int touchTime = 0;
     /// <summary>
     /// There is one mark per finger slot, so the size must match the pool's 5.
@@ -69,7 +69,7 @@ public class TouchSys : MonoSingleton<TouchSys>
     /// <param name="objs"></param>
     void OpenTouchControl(object[] objs)
     {
-        isLockTouchControl = (bool)objs[0];
+        isTouchControlOpen = (bool)objs[0];
         GlobalEvent.DispatchEvent("Effect", new object[] { false });
     }
     bool _EffectState;
@@ -150,9 +150,8 @@ public class TouchSys : MonoSingleton<TouchSys>
         {
             GlobalEvent.DispatchEvent("Effect", new object[] { false });
         }
-        // This value is set by the "OpenTouch" event. Despite the name, input is handled only
-        // while it is true.
-        if (!isLockTouchControl)
+        // This value is set by the "OpenTouch" event; input is handled only while it is true.
+        if (!isTouchControlOpen)
         {
             return;
         }
