@@ -9,10 +9,10 @@ public class LoadWndWindow : UIWindowBase
     {
 
         // Handlers are wired before base.OnInit runs.
-        GetButton("LoadBtn").onClick.AddListener(WXDL);
-        GetButton("BtnYKDL").onClick.AddListener(YKDL);
-        GetButton("BtnTxtYHXY").onClick.AddListener(Btn2OpenYHXY);
-        GetButton("BtnTxtYSZC").onClick.AddListener(Btn2OpenYSXY);
+        GetButton("LoadBtn").onClick.AddListener(WeChatLogin);
+        GetButton("BtnYKDL").onClick.AddListener(GuestLogin);
+        GetButton("BtnTxtYHXY").onClick.AddListener(Btn2OpenUserAgreement);
+        GetButton("BtnTxtYSZC").onClick.AddListener(Btn2OpenPrivacyPolicy);
         GetToggle("LognTg").onValueChanged.AddListener(SetToggle);
 
         base.OnInit();
@@ -40,11 +40,11 @@ public class LoadWndWindow : UIWindowBase
     /// <summary>
     /// Checks the network first; the login checks run in the callback.
     /// </summary>
-    void WXDL()
+    void WeChatLogin()
     {
-        MonoSingleton<NetSys>.Instance.NetworkPing(OnClickWXDL);
+        MonoSingleton<NetSys>.Instance.NetworkPing(OnClickWeChatLogin);
     }
-    void YKDL()
+    void GuestLogin()
     {
         MonoSingleton<PlayerStatusChange>.Instance.InOffLine();
     }
@@ -53,12 +53,12 @@ public class LoadWndWindow : UIWindowBase
        return GetToggle("LognTg").isOn;
     }
 
-    void Btn2OpenYHXY()
+    void Btn2OpenUserAgreement()
     {
         UIManager.OpenUIWindow<YHXYWindow>().SetView(true);
 
     }
-    void Btn2OpenYSXY()
+    void Btn2OpenPrivacyPolicy()
     {
         UIManager.OpenUIWindow<YHXYWindow>().SetView(false);
     }
@@ -67,7 +67,7 @@ public class LoadWndWindow : UIWindowBase
     /// The app must be available and the agreement accepted before going online; otherwise only a
     /// tip is shown.
     /// </summary>
-    void OnClickWXDL()
+    void OnClickWeChatLogin()
     {
         if (!DKWeChatUtils.Available())
         {

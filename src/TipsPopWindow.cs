@@ -11,7 +11,7 @@ public class TipsPopWindow : UIWindowBase
     public override void OnInit()
     {
         GetButton("BtnClose").onClick.AddListener(CloseThisWindow);
-        GetButton("TipsPopBtn").onClick.AddListener(WXDL);
+        GetButton("TipsPopBtn").onClick.AddListener(WeChatLogin);
 
     }
 
@@ -32,7 +32,7 @@ public class TipsPopWindow : UIWindowBase
         yield return new WaitForEndOfFrame();
     }
 
-    private void WXDL()
+    private void WeChatLogin()
     {
         CloseThisWindow();
         // With MainGameWindow open, login then fetches red-envelope info. Otherwise it opens the
@@ -41,7 +41,7 @@ public class TipsPopWindow : UIWindowBase
         {
             // The listener must be registered before InOnline so it doesn't miss the success
             // event.
-            GlobalEvent.AddEvent("Onlinesuccess", _CallBack, false);
+            GlobalEvent.AddEvent("Onlinesuccess", _CallBackRedInfo, false);
         }
         else
         {
@@ -50,7 +50,7 @@ public class TipsPopWindow : UIWindowBase
         MonoSingleton<PlayerStatusChange>.Instance.InOnline();
     }
 
-    private void _CallBack(object[] objs)
+    private void _CallBackRedInfo(object[] objs)
     {
         MonoSingleton<NetSys>.Instance.GetRedInfo();
     }

@@ -31,10 +31,10 @@ public class YHXYWindow : UIWindowBase
         yield return new WaitForEndOfFrame();
     }
 
-    public void SetView(bool ison)
+    public void SetView(bool isUserAgreement)
     {
         // true loads the user agreement and false loads the privacy policy.
-        if (ison)
+        if (isUserAgreement)
         {
             strTop = "用户协议";
             MonoSingleton<NetSys>.Instance.GetTxtGetuserAgreement(SetTxt);
