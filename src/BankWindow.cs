@@ -17,8 +17,8 @@ public class BankWindow : UIWindowBase
     private float _glod;
     private ScrollView scrollView;
     private LoadCoinCashInfo info;
-    private int _toggleInt;
-    private int _indexInt;
+    private int _toggleMoney;
+    private int _upLevel;
 
     public override void OnInit()
     {
@@ -29,7 +29,7 @@ public class BankWindow : UIWindowBase
         GetButton("Btn2History").onClick.AddListener(OnClickOpenHistory);
         GetButton("UpRedBtn").onClick.AddListener(() =>
         {
-            UIManager.OpenUIWindow<UpWithdrawTipsWindow>().SetUpLevel(_indexInt);
+            UIManager.OpenUIWindow<UpWithdrawTipsWindow>().SetUpLevel(_upLevel);
         });
 
         scrollView = GetGameObject("BankSV").GetComponent<ScrollView>();
@@ -74,26 +74,26 @@ public class BankWindow : UIWindowBase
         switch (Data.Instance.Redpaglevel)
         {
             case 1:
-                _toggleInt = 100;
+                _toggleMoney = 100;
                 break;
             case 2:
-                _toggleInt = 200;
+                _toggleMoney = 200;
                 break;
             case 3:
-                _toggleInt = 500;
+                _toggleMoney = 500;
                 break;
             case 4:
-                _toggleInt = 1000;
+                _toggleMoney = 1000;
                 break;
         }
 
-        // Outside levels 1-4 _toggleInt keeps whatever a toggle or earlier click last set.
-        if (Data.Instance.Glod < _toggleInt)
+        // Outside levels 1-4 _toggleMoney keeps whatever a toggle or earlier click last set.
+        if (Data.Instance.Glod < _toggleMoney)
         {
             TipsShow(LanguageManager.GetContentByKey("Chinese/HBBZ"));
             return;
         }
-        UIManager.OpenUIWindow<WithDrowWindow>().SetMoneyNumber(_toggleInt);
+        UIManager.OpenUIWindow<WithDrowWindow>().SetMoneyNumber(_toggleMoney);
     }
 
     /// <summary>
@@ -103,23 +103,23 @@ public class BankWindow : UIWindowBase
     public void ViewScrollView()
     {
         // Stays empty for any level outside 1-4, and info.list[0] below would then throw.
-        int[] array = Array.Empty<int>();
+        int[] amounts = Array.Empty<int>();
         switch (Data.Instance.Redpaglevel)
         {
             case 1:
-                array = new int[] {100, 200, 500, 1000};
+                amounts = new int[] {100, 200, 500, 1000};
                 break;
             case 2:
-                array = new int[] {200, 500, 1000};
+                amounts = new int[] {200, 500, 1000};
                 break;
             case 3:
-                array = new int[] { 500, 1000};
+                amounts = new int[] { 500, 1000};
                 break;
             case 4:
-                array = new int[] {1000};
+                amounts = new int[] {1000};
                 break;
         }
-        info = new LoadCoinCashInfo("1",array );
+        info = new LoadCoinCashInfo("1",amounts );
      
         scrollView.SetUpdateFunc(updateFunc);
         scrollView.SetItemCountFunc(itemCountFunc);
@@ -147,10 +147,10 @@ public class BankWindow : UIWindowBase
         {
             if (ison)
             {
-                _toggleInt = _money;
+                _toggleMoney = _money;
                 // Index 1 at level 1 gives 2, i.e. the level the selected amount belongs to,
                 // passed to UpWithdrawTipsWindow.
-                _indexInt = index + Data.Instance.Redpaglevel;
+                _upLevel = index + Data.Instance.Redpaglevel;
                 // Any amount above the first one swaps the withdraw button for the upgrade button,
                 // but only when the same within-10 condition as the tip holds.
                 if (index > 0 && Data.Instance.Glod >= info.list[0] - 10)
@@ -164,7 +164,7 @@ public class BankWindow : UIWindowBase
             }
         });
 
-        // Selecting the first row fires the listener, so _toggleInt and the button state are set
+        // Selecting the first row fires the listener, so _toggleMoney and the button state are set
         // before any tap.
         if (index == 0)
         {

@@ -144,9 +144,9 @@ public class InviteRedEndWindow : UIWindowBase
             if (state == 3)
             {
                 var limit = MonoSingleton<NetSys>.Instance.userInfo.hongbao;
-                // Text is also kept in str so a tap on withdraw can repeat it, e.g. limit "10" and
-                // 7.5 collected gives a gap of 2.5.
-                str = GetText("State3").text = "满" + limit + "元即可提现，仅差" + (float.Parse(limit, CultureInfo.InvariantCulture) - allMoney) + "元";
+                // Text is also kept in lackTips so a tap on withdraw can repeat it, e.g. limit
+                // "10" and 7.5 collected gives a gap of 2.5.
+                lackTips = GetText("State3").text = "满" + limit + "元即可提现，仅差" + (float.Parse(limit, CultureInfo.InvariantCulture) - allMoney) + "元";
                 GetSlider("Slider").value = slider;
             }
         });
@@ -174,11 +174,11 @@ public class InviteRedEndWindow : UIWindowBase
         }
         else
         {
-            // str is only set once View has seen state 3; before that the tip is empty.
-            TipsShow(str);
+            // lackTips is only set once View has seen state 3; before that the tip is empty.
+            TipsShow(lackTips);
         }
     }
-    string str;
+    string lackTips;
 
     /// <summary>
     /// Called for each visible row, including recycled ones, so every field is rewritten each time.

@@ -12,7 +12,7 @@ using UnityEngine.UI.Extensions;
 public class InviteRedWindow : UIWindowBase
 {
     float _money; //红包金额
-    float _num;
+    float _gotNum;
     public List<UserData> list_userdata;
     /// <summary>
     /// 1-based slot of the first friend not yet active; 0 means none, which hides the hint bubble.
@@ -52,10 +52,10 @@ public class InviteRedWindow : UIWindowBase
     }
     void RefreshView()
     {
-        string[] _str = _money.ToString("f2", CultureInfo.InvariantCulture).Split('.');
-        GetText("MoneyTxt1").text = _str[0];
-        GetText("MoneyTxt2").text = _str[1];
-        GetText("BtnTxt").text = "邀请好友领取红包（" + _num + "/5）";
+        string[] moneyParts = _money.ToString("f2", CultureInfo.InvariantCulture).Split('.');
+        GetText("MoneyTxt1").text = moneyParts[0];
+        GetText("MoneyTxt2").text = moneyParts[1];
+        GetText("BtnTxt").text = "邀请好友领取红包（" + _gotNum + "/5）";
 
         // Starting at -1 puts the player's own avatar into AddPoint0 before the friends fill
         // AddPoint1 to AddPoint5.
@@ -107,14 +107,14 @@ public class InviteRedWindow : UIWindowBase
     public void SetRefresh(List<UserData> _list_hand)
     {
         _money = float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao, CultureInfo.InvariantCulture);
-        _num = 0;
+        _gotNum = 0;
         GrayPoint = 0;
         // Only the first five friends count towards the n/5 progress.
         for (int i = 0; i < Mathf.Min(_list_hand.Count, 5); i++)
         {
             if (_list_hand[i].inactive)
             {
-                _num++;
+                _gotNum++;
             }
             // GrayPoint is reset above, so each refresh points at the first friend still inactive.
             if (!_list_hand[i].inactive && GrayPoint == 0)

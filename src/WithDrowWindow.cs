@@ -6,20 +6,20 @@ using UnityEngine.UI;
 public class WithDrowWindow : UIWindowBase
 {
     //提现发送的数据窗口
-    string str1 ="";
-    string str2 ="";
-    string str3 ="";
-    int mey;
-    int _n;
+    string account ="";
+    string realName ="";
+    string phone ="";
+    int money;
+    int _moneyNumber;
     public override void OnInit()
     {
         base.OnInit();
         GetButton("CloseBtn").onClick.AddListener(CloseThisWindow);
         GetButton("TrueBtn").onClick.AddListener(EventBtnOnClick);
         // Each field is stored on every change. Until the user types, the values stay "".
-        GetInputField("AccountIPF").onValueChanged.AddListener(EventChange1); //账户
-        GetInputField("NameIPF").onValueChanged.AddListener(EventChange2); //名字
-        GetInputField("PhoneIPF").onValueChanged.AddListener(EventChange3); //号码
+        GetInputField("AccountIPF").onValueChanged.AddListener(EventAccountChange); //账户
+        GetInputField("NameIPF").onValueChanged.AddListener(EventNameChange); //名字
+        GetInputField("PhoneIPF").onValueChanged.AddListener(EventPhoneChange); //号码
     }
 
     public override void OnOpen()
@@ -39,47 +39,47 @@ public class WithDrowWindow : UIWindowBase
 
         yield return new WaitForEndOfFrame();
     }
-    private void EventChange1(string str)
+    private void EventAccountChange(string str)
     {
-        str1 = str;
+        account = str;
         Debug.Log("支付宝输入完成" + str);
     }
-    private void EventChange2(string str)
+    private void EventNameChange(string str)
     {
-        str2 = str;
+        realName = str;
         Debug.Log("真实姓名" + str);
     }
 
-    private void EventChange3(string str)
+    private void EventPhoneChange(string str)
     {
-        str3 = str;
+        phone = str;
         Debug.Log("手机号码" + str);
     }
     private void EventBtnOnClick()
     {
         // The invite red packet (-1) goes to RedCash with only the three text fields. Every other
         // amount goes to DmdCashCoin.
-        if(_n==-1)
+        if(_moneyNumber==-1)
         {
-            MonoSingleton<NetSys>.Instance.RedCash(str1, str2, str3);
+            MonoSingleton<NetSys>.Instance.RedCash(account, realName, phone);
             return;
         }
-        MonoSingleton<NetSys>.Instance.DmdCashCoin(mey.ToString("n", CultureInfo.InvariantCulture), str1, str2, str3);
+        MonoSingleton<NetSys>.Instance.DmdCashCoin(money.ToString("n", CultureInfo.InvariantCulture), account, realName, phone);
     }
 
     public void SetMoneyNumber(int n)
     {
-        mey = n;
+        money = n;
 
-        // _n keeps the raw argument. -1 means the amount comes from userInfo.hongbao, truncated
-        // toward zero, so "12.7" shows 12.
-        _n = n;
+        // _moneyNumber keeps the raw argument. -1 means the amount comes from userInfo.hongbao,
+        // truncated toward zero, so "12.7" shows 12.
+        _moneyNumber = n;
         if (n == -1)
         {
-            mey =(int) float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao, CultureInfo.InvariantCulture);
+            money =(int) float.Parse(MonoSingleton<NetSys>.Instance.userInfo.hongbao, CultureInfo.InvariantCulture);
         }
 
-        GetText("TxtDrawa").text = "提现金额：" + mey + "元";
+        GetText("TxtDrawa").text = "提现金额：" + money + "元";
     }
 
 
