@@ -298,8 +298,8 @@ public class Data : MonoSingleton<Data>
         DateTime localTime = new DateTime(1970, 1, 1);
         DateTime NetTime = new DateTime(1970, 1, 1);
 
-        bool isFirstGet= File.Exists(_Path);
-        if (!isFirstGet)
+        bool hasLocalSave= File.Exists(_Path);
+        if (!hasLocalSave)
         {
             MonoSingleton<MusicMgr>.Instance.NewGameMusicInit();
         }
@@ -312,17 +312,17 @@ public class Data : MonoSingleton<Data>
         
         PlayerData netResult = (result != null && isNet) ? ReadNetData(result,out NetTime) : new PlayerData();
 
-        PlayerData rulue = (NetDataIsRecently(NetTime, localTime))||(!isFirstGet)? netResult : localResult;
-        gameLevel = rulue.gameLevel;
-        repeatlevel = rulue.repeatLevel;
-        power = rulue.power;
-        SaveTime = rulue.time;
-        lockPowerAdd = rulue.isLock;
-        powertime = rulue.powerTime;
-        glod = (float)rulue.glod;
-        redpagNum = rulue.redpagNum;
-        redpaglevel = rulue.redPagLevel;
-        figureId = rulue.figureId;
+        PlayerData chosen = (NetDataIsRecently(NetTime, localTime))||(!hasLocalSave)? netResult : localResult;
+        gameLevel = chosen.gameLevel;
+        repeatlevel = chosen.repeatLevel;
+        power = chosen.power;
+        SaveTime = chosen.time;
+        lockPowerAdd = chosen.isLock;
+        powertime = chosen.powerTime;
+        glod = (float)chosen.glod;
+        redpagNum = chosen.redpagNum;
+        redpaglevel = chosen.redPagLevel;
+        figureId = chosen.figureId;
 
         MonoSingleton<NetSys>.Instance.NetworkPing(() =>
         {

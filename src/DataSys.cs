@@ -17,42 +17,42 @@ public static class DataSys
         int plusNum = 0;
         for (int i = 1; i < alllevel; i++)
         {
-            int suiji;
-            int qqc = allmoney;
+            int draw;
+            int rest = allmoney;
             // Takes the min/max branch with a chance of per in 10. Every shown call passes 10, so
             // it always does.
             if (random.Next(0, 10) < per) {
                 do
                 {
-                    // Example: 3000 over 80 slots with min 10 gives dd = (3000 - 79*10)/79 = 27,
-                    // so the draw is 10 to 26. Next(0) returns 0, so a short purse yields exactly
-                    // min.
-                    int dd = (allmoney - ((alllevel - i)) * min )/ (alllevel - i);
-                     suiji = random.Next(Mathf.Max(0, dd - min)) + min;
-                     qqc = allmoney - suiji;
-                } while (suiji > max && i < alllevel-2);
+                    // Example: 3000 over 80 slots with min 10 gives average = (3000 - 79*10)/79
+                    // = 27, so the draw is 10 to 26. Next(0) returns 0, so a short purse yields
+                    // exactly min.
+                    int average = (allmoney - ((alllevel - i)) * min )/ (alllevel - i);
+                     draw = random.Next(Mathf.Max(0, average - min)) + min;
+                     rest = allmoney - draw;
+                } while (draw > max && i < alllevel-2);
 
-                redData[i - 1] = Mathf.Min(max, suiji);
-                if (suiji > max)
+                redData[i - 1] = Mathf.Min(max, draw);
+                if (draw > max)
                 {
-                    plusNum += suiji - max;
+                    plusNum += draw - max;
                 }
             }
             else {
                 do
                 {
-                    int ss = ((allmoney - ((alllevel - i)) * min1) / (alllevel - i));
-                    suiji = random.Next(Mathf.Max(0, ss - min1)) + min1;
-                    qqc = allmoney - suiji;
-                } while (suiji > max1 && i < alllevel-2);
+                    int average = ((allmoney - ((alllevel - i)) * min1) / (alllevel - i));
+                    draw = random.Next(Mathf.Max(0, average - min1)) + min1;
+                    rest = allmoney - draw;
+                } while (draw > max1 && i < alllevel-2);
 
-                redData[i - 1] = Mathf.Min(max1, suiji);
-                if (suiji > max1)
+                redData[i - 1] = Mathf.Min(max1, draw);
+                if (draw > max1)
                 {
-                    plusNum += suiji - max1;
+                    plusNum += draw - max1;
                 }
             }
-            allmoney = qqc;
+            allmoney = rest;
       
         }
         redData[alllevel - 1] = Mathf.Min(max, allmoney);

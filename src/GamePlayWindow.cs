@@ -33,7 +33,7 @@ public class GamePlayWindow : UIWindowBase
     public bool GameLock;
     private LocalPic pic;
     public List<Point> levelPoint;
-    private float Par;
+    private float picScale;
     private List<Toggle> list_Toggle;
     private bool isLockTips;
     private Point TipsPoint;
@@ -55,19 +55,19 @@ public class GamePlayWindow : UIWindowBase
         GetButton("TipsBtn").onClick.AddListener(PlayAD);
         // Layout stretch capped at 1.08 so wide screens cannot grow the pictures further; e.g.
         // 1080x1920 gives about 1.22, clamped to 1.08.
-        Par = Mathf.Min(_scaleW / _scaleH, 1.08f);
-        GetRectTransform("VecticalLayout").sizeDelta = GetRectTransform("VecticalLayout").sizeDelta * Par;
+        picScale = Mathf.Min(_scaleW / _scaleH, 1.08f);
+        GetRectTransform("VecticalLayout").sizeDelta = GetRectTransform("VecticalLayout").sizeDelta * picScale;
         // Lower picture is moved down by twice its extra height so both enlarged pictures stay
         // apart.
-        var per = (Par - 1) * GetRectTransform("GameBG2").sizeDelta.y * 2;
-        GetRectTransform("GameBG2").sizeDelta = GetRectTransform("GameBG2").sizeDelta * Par;
-        GetRectTransform("GameBG1").sizeDelta = GetRectTransform("GameBG1").sizeDelta * Par;
+        var per = (picScale - 1) * GetRectTransform("GameBG2").sizeDelta.y * 2;
+        GetRectTransform("GameBG2").sizeDelta = GetRectTransform("GameBG2").sizeDelta * picScale;
+        GetRectTransform("GameBG1").sizeDelta = GetRectTransform("GameBG1").sizeDelta * picScale;
         GetRectTransform("GameBG2").anchoredPosition -= new Vector2(0, per);
         GetPosition("GameBG1", true);
         GetPosition("GameBG2", true);
         // Hit bounds of 1040x780 design units scale with the same factor as the images.
-        picX *= Par;
-        picY *= Par;
+        picX *= picScale;
+        picY *= picScale;
     }
 
     public override void OnOpen()
@@ -122,7 +122,7 @@ public class GamePlayWindow : UIWindowBase
         StartCoroutine(OpenTouch());
         
         // Screen positions of the corner markers must be read after the layout changes above.
-        PicMathf();
+        MeasurePictures();
         ProLongTime();
 
         StartCoroutine(ViewRefresh());
@@ -220,8 +220,8 @@ public class GamePlayWindow : UIWindowBase
 
             Point point = new Point(levelPoint[0].PointX, levelPoint[0].PointY, levelPoint[0].Width,
                 levelPoint[0].Height);
-            point.PointX = (int) (point.PointX * Par);
-            point.PointY = (int) (point.PointY * Par);
+            point.PointX = (int) (point.PointX * picScale);
+            point.PointY = (int) (point.PointY * picScale);
             SetWarn(Real2Local(vec2), true, point, true);
             TipsPoint = new Point(point.PointX, point.PointY, point.Width,
                 point.Height);
@@ -259,7 +259,7 @@ public class GamePlayWindow : UIWindowBase
     }
 
     /// <summary>
-    /// Hits within Width of a point's centre, scaled by Par; the found point is removed so it
+    /// Hits within Width of a point's centre, scaled by picScale; the found point is removed so it
     /// cannot score twice, and a miss costs 20 seconds.
     /// </summary>
     private bool IsTruePoint(Vector2 v2, out Point data)
@@ -268,12 +268,12 @@ public class GamePlayWindow : UIWindowBase
         for (int i = levelPoint.Count - 1; i >= 0; i--)
         {
             if (Vector2.Distance(v2,
-                    new Vector2(levelPoint[i].PointX * Par, picY - levelPoint[i].PointY * Par)) < levelPoint[i].Width
+                    new Vector2(levelPoint[i].PointX * picScale, picY - levelPoint[i].PointY * picScale)) < levelPoint[i].Width
             )
             {
                 data = new Point(levelPoint[i].PointX, levelPoint[i].PointY, levelPoint[i].Width, levelPoint[i].Height);
-                data.PointX = (int) (data.PointX * Par);
-                data.PointY = (int) (data.PointY * Par);
+                data.PointX = (int) (data.PointX * picScale);
+                data.PointY = (int) (data.PointY * picScale);
                 levelPoint.RemoveAt(i);
                 this.OnRefresh();
                 return true;
@@ -285,7 +285,7 @@ public class GamePlayWindow : UIWindowBase
         return false;
     }
 
-    private void PicMathf()
+    private void MeasurePictures()
     {
         Vector3 p0 = Camera.main.WorldToScreenPoint(point0.gameObject.transform.position);
         Vector3 p1 = Camera.main.WorldToScreenPoint(point1.gameObject.transform.position);

@@ -29,11 +29,11 @@ public class MainGameWindow : UIWindowBase
 
         // The new red-packet level offer is only set up while the player has zero coins.
         if(MonoSingleton<Data>.Instance.Glod ==0)
-        PlayStutes.LockLevelRedPagOpenWay(I_OpenNewRedPag);
+        PlayStutes.LockLevelRedPagOpenWay(OpenNewRedPag);
 
     }
 
-    void I_OpenNewRedPag()
+    void OpenNewRedPag()
     {
         UIManager.OpenUIWindow<RedGamLevelWindow>();
     }

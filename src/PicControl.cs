@@ -10,7 +10,7 @@ public class PicControl : MonoSingleton<PicControl>
     /// Data.Instance.GameLevel.
     /// </summary>
     Queue<LocalPic> picsData;
-    int _QueueInt;
+    int _QueueLeft;
 
     /// <summary>
     /// 一次预加载数量
@@ -33,7 +33,7 @@ public class PicControl : MonoSingleton<PicControl>
     public void InitPicQueue()
     {
         picsData = new Queue<LocalPic>();
-        _QueueInt = _QueueSize;
+        _QueueLeft = _QueueSize;
         _initLock = true;
         MonoSingleton<NetSys>.Instance.GetToTal(GetTotal);
     }
@@ -88,8 +88,8 @@ public class PicControl : MonoSingleton<PicControl>
         picsData.Enqueue(localPic);
         // Counts only during initial fill; after it reaches 0 later adds keep decrementing and
         // take the else branch.
-        _QueueInt--;
-        if (_QueueInt > 0)
+        _QueueLeft--;
+        if (_QueueLeft > 0)
         {
             StartCoroutine(GetNewPic());
         }

@@ -182,7 +182,7 @@ public class DKWeChatUtils
     /// </summary>
     /// <param name="code">二维码被扫描后本人的推广码</param>
     /// <returns>二维码图片路径</returns>
-    public static string GetQRCodeImagePath(string code, int wah)
+    public static string GetQRCodeImagePath(string code, int size)
     {
         string imagePath = string.Empty;
         try
@@ -191,7 +191,7 @@ public class DKWeChatUtils
             // The file is overwritten on every call, so only one QR image exists at a time.
             imagePath = Application.persistentDataPath + "/QRCode.png";
             // The image is JPEG-encoded even though the file is named .png.
-            Texture2D texture = GenerateQRCodeImage(content, wah);
+            Texture2D texture = GenerateQRCodeImage(content, size);
             byte[] bytes = texture.EncodeToJPG();
             Object.Destroy(texture);
             File.WriteAllBytes(imagePath, bytes);
@@ -205,19 +205,19 @@ public class DKWeChatUtils
         return imagePath;
     }
 
-    private static Texture2D GenerateQRCodeImage(string msg, int wah)
+    private static Texture2D GenerateQRCodeImage(string msg, int size)
     {
         var barcodeWriter = new ZXing.BarcodeWriter();
-        // wah is used as both width and height, so the code is always square. Margin 1 keeps a
+        // size is used as both width and height, so the code is always square. Margin 1 keeps a
         // thin quiet zone.
-        var options = new ZXing.Common.EncodingOptions() { Width = wah, Height = wah, Margin = 1 };
+        var options = new ZXing.Common.EncodingOptions() { Width = size, Height = size, Margin = 1 };
         options.Hints.Add(ZXing.EncodeHintType.CHARACTER_SET, "UTF-8");
         barcodeWriter.Format = ZXing.BarcodeFormat.QR_CODE;
         barcodeWriter.Options = options;
-        // The Color32 array is assumed to hold exactly wah*wah pixels to match the texture size.
-        var color32ToTextures = barcodeWriter.Write(msg);
-        var texture = new Texture2D(wah, wah);
-        texture.SetPixels32(color32ToTextures);
+        // The Color32 array is assumed to hold exactly size*size pixels to match the texture size.
+        var pixels = barcodeWriter.Write(msg);
+        var texture = new Texture2D(size, size);
+        texture.SetPixels32(pixels);
         texture.Apply();
         return texture;
     }
