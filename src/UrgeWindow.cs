@@ -20,7 +20,7 @@ public class UrgeWindow : UIWindowBase
     {
         // Simplified Chinese shows the level in Chinese form; every other language shows "level:"
         // followed by the number.
-        GetText("LevelGameTxt").text = LanguageManager.CurrentLanguage== global::UnityEngine.SystemLanguage.ChineseSimplified ? ("第" + MonoSingleton<Data>.Instance.gameLevel + "关") : ("level:" + MonoSingleton<Data>.Instance.gameLevel);
+        GetText("LevelGameTxt").text = LanguageManager.CurrentLanguage== SystemLanguage.ChineseSimplified ? ("第" + MonoSingleton<Data>.Instance.gameLevel + "关") : ("level:" + MonoSingleton<Data>.Instance.gameLevel);
     }
 
     public override void OnRefresh()
